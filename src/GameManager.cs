@@ -1,0 +1,6 @@
+using DraraTix_Developer;
+
+public class GameManager : SingletonPattern<GameManager>
+{
+	public string GameStatus;
+}
