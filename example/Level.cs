@@ -1,4 +1,4 @@
-// The start: lays out a level with the project's classes, as a scene would, and runs it in the stand-in engine.
+// The start: lays out a level with the project's classes, as a scene would, and runs it.
 using UnityEngine;
 using UnityEngine.AI;
 using Invector.CharacterController;

@@ -84,7 +84,7 @@ namespace UnityEngine
 			var copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
 			(copy.transform.position, copy.transform.rotation) = (position, rotation);
 			foreach (Component c in original.components.Skip(1))
-				copy.Add(c.Clone());
+				copy.Add(c.Clone()).started = false;
 			return copy;
 		}
 
