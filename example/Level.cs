@@ -126,7 +126,7 @@ public static class Level
 		garbage.DropGarbage();
 		Say($"pedestrian turned {walker.transform.localEulerAngles.y}; tyre offset {garbage.TyreTexture.material.GetTextureOffset("_MainTex").y}; dropped {(GameObject.Find("House(Clone)") ?? GameObject.Find("Shop(Clone)")).name}; cars left: {car.name}, {cars[1] != null}");
 		player.transform.position = enemy.transform.position + new Vector3(0, 0, 9);
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 6; i++)
 		{
 			Engine.Run(0.5f);
 			Say($"enemy {enemy.AIState}, player health {player.GetComponent<vThirdPersonController>().currentHealth:0.##}, status {GameManager.Instance.GameStatus}");

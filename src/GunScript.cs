@@ -55,7 +55,7 @@ public class GunScript : MonoBehaviour
             RaycastHit hit;
             GameObject newBullet;
             newBullet = Instantiate(Bullet, MuzzleFlash.transform.position, MuzzleFlash.transform.rotation);
-            newBullet.GetComponent<BulletScript>().EnemyTransform = fwd;
+            newBullet.GetComponent<BulletScript>().EnemyTransform = fwd.normalized;
 
             newBullet.GetComponent<BulletScript>().Fire();
         }

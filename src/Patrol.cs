@@ -201,7 +201,7 @@ public class Patrol : MonoBehaviour
 
 	public void OnTriggerEnter(Collider Collide)
 	{
-		if(Collide.tag == "Hitbox" && Collide.transform.parent.tag !="Enemy" && health>=0)
+		if(Collide.tag == "Hitbox" && Collide.transform.parent.tag !="Enemy" && health>0)
 		{
 			OnHit();
 		}
@@ -210,7 +210,7 @@ public class Patrol : MonoBehaviour
 	public void OnCollisionEnter(Collision Collide)
 	{
 		// Only a car moving faster than 30 counts as running the enemy over.
-		if(Collide.collider.tag == "Car" && Collide.gameObject.GetComponent<RCC_CarControllerV3>().speed > 30 && health>=0)
+		if(Collide.collider.tag == "Car" && Collide.gameObject.GetComponent<RCC_CarControllerV3>().speed > 30 && health>0)
 		{
 			OnHit();
 		}

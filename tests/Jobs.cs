@@ -62,8 +62,7 @@ public class Jobs
 		var gun = enemy.GetComponent<GunScript>();
 		Engine.Run(0.5f);
 		var bullet = Object.FindObjectOfType<BulletScript>();
-		Assert.Equal(player.transform.position + Vector3.up * above - gun.MuzzleFlash.transform.position, bullet.EnemyTransform);
-		Assert.Equal((bullet.EnemyTransform * 5, Vector3.forward, 1), (bullet.GetComponent<Rigidbody>().velocity, enemy.transform.forward, Count("Bullet(Clone)")));
+		Assert.Equal(((player.transform.position + Vector3.up * above - gun.MuzzleFlash.transform.position).normalized * 5, Vector3.forward, 1), (bullet.GetComponent<Rigidbody>().velocity, enemy.transform.forward, Count("Bullet(Clone)")));
 		Assert.True(enemy.GetComponent<AudioSource>().isPlaying && gun.MuzzleFlash.isPlaying);
 		Engine.Run(0.1f);
 		Assert.Equal(2, Count("Bullet(Clone)"));
