@@ -23,7 +23,7 @@ public class PickDropController : SingletonPattern<PickDropController>
 		{
 			Debug.Log("InsidePick");
 			yield return new WaitForSeconds(2);
-			GameObject G = Instantiate(Picker) as GameObject;
+			GameObject G = Instantiate(Picker);
 			G.transform.position = Drop.transform.position;
 			G.GetComponent<RescueSCript>().Destination = Pick;
 		}
@@ -31,7 +31,7 @@ public class PickDropController : SingletonPattern<PickDropController>
 		{
 			Debug.Log("InsideDrop");
 			yield return new WaitForSeconds(2);
-			GameObject G = Instantiate(Droper) as GameObject;
+			GameObject G = Instantiate(Droper);
 			G.transform.position = Pick.transform.position;
 			G.GetComponent<RescueSCript>().Destination = Drop;
 		}
