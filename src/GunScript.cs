@@ -52,9 +52,7 @@ public class GunScript : MonoBehaviour
             MuzzleFlash.Play();
 
             //Generate Bullet
-            RaycastHit hit;
-            GameObject newBullet;
-            newBullet = Instantiate(Bullet, MuzzleFlash.transform.position, MuzzleFlash.transform.rotation);
+            GameObject newBullet = Instantiate(Bullet, MuzzleFlash.transform.position, MuzzleFlash.transform.rotation);
             newBullet.GetComponent<BulletScript>().EnemyTransform = fwd.normalized;
 
             newBullet.GetComponent<BulletScript>().Fire();

@@ -18,13 +18,13 @@ public class OffsetChanging : MonoBehaviour {
     {
         // The offset is set from speed rather than added up over time, so a speed of 25 gives a
         // vertical offset of 2.5.
-        TyreTexture.material.SetTextureOffset("_MainTex", new Vector2(0, (CarController.speed) / 10));
+        TyreTexture.material.SetTextureOffset("_MainTex", new Vector2(0, CarController.speed / 10));
     }
 
     public void DropGarbage()
     {
         // The integer Random.Range excludes its upper bound, so any index can be picked. An empty
         // BuildingObjects array throws.
-        GameObject Build = Instantiate(BuildingObjects[Random.Range(0,BuildingObjects.Length)],Point.transform.position,Point.transform.rotation);
+        Instantiate(BuildingObjects[Random.Range(0,BuildingObjects.Length)],Point.transform.position,Point.transform.rotation);
     }
 }
