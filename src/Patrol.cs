@@ -57,12 +57,12 @@ public class Patrol : MonoBehaviour
 	void FixedUpdate()
 	{
         //Make Sure the TargetObject is not NULL BEFORE ANYTHING ELSE
-        if(isDead == false && SingletonPattern<LevelManager>.Instance.PlayerMain!= null)
+        if(isDead == false && LevelManager.Instance.PlayerMain!= null)
         {
 		// Idle lasts only one physics tick before patrolling begins.
 		if(AIState == State.Idle){ AIState = State.Run;}
 		else if(AIState == State.Run){
-		if(Vector3.Distance(transform.position,SingletonPattern<LevelManager>.Instance.PlayerMain.transform.position)<StartChaseDistance)
+		if(Vector3.Distance(transform.position,LevelManager.Instance.PlayerMain.transform.position)<StartChaseDistance)
 		{
 		 AIState = State.Chase;
 		 // The stopping distance is set to AttackRange so the agent halts within reach. The switch
@@ -74,7 +74,7 @@ public class Patrol : MonoBehaviour
 
 		if(AIState == State.Chase)
 		{
-			if(Vector3.Distance(transform.position,SingletonPattern<LevelManager>.Instance.PlayerMain.transform.position) > LoseDistance)
+			if(Vector3.Distance(transform.position,LevelManager.Instance.PlayerMain.transform.position) > LoseDistance)
 			{
 				// This resets to zero so patrol waypoints are reached closely enough for the 0.5
 				// check in FindState to advance.
@@ -83,7 +83,7 @@ public class Patrol : MonoBehaviour
 				AIState = State.Run;
 			}
 			else
-				if(Vector3.Distance(transform.position,SingletonPattern<LevelManager>.Instance.PlayerMain.transform.position) < agent.stoppingDistance)
+				if(Vector3.Distance(transform.position,LevelManager.Instance.PlayerMain.transform.position) < agent.stoppingDistance)
 			{
 				//If Player is Close
 				AIState = State.Attack;
@@ -96,7 +96,7 @@ public class Patrol : MonoBehaviour
 
 		if(AIState == State.Attack)
 		{
-			if(Vector3.Distance(transform.position,SingletonPattern<LevelManager>.Instance.PlayerMain.transform.position) < AttackRange)
+			if(Vector3.Distance(transform.position,LevelManager.Instance.PlayerMain.transform.position) < AttackRange)
 			{
 				if(enemytype == EnemyType.Melee) //Melee Attack
 				{
@@ -109,7 +109,7 @@ public class Patrol : MonoBehaviour
 				}
 			}
 			else
-				if(Vector3.Distance(transform.position,SingletonPattern<LevelManager>.Instance.PlayerMain.transform.position) > AttackRange+1)
+				if(Vector3.Distance(transform.position,LevelManager.Instance.PlayerMain.transform.position) > AttackRange+1)
 			{
 				AIState = State.Chase;
 				Anim.SetBool ("Shoot", false);
@@ -157,7 +157,7 @@ public class Patrol : MonoBehaviour
 	{
 		Anim.SetBool ("Walk", false);
 		Anim.SetBool ("Run", true);
-		agent.destination = SingletonPattern<LevelManager>.Instance.PlayerMain.transform.position;
+		agent.destination = LevelManager.Instance.PlayerMain.transform.position;
 	}
 
 	public void Retrieve()
@@ -172,7 +172,7 @@ public class Patrol : MonoBehaviour
 	public void RangeAttacks()
 	{
 		//Look At the Player
-		transform.LookAt(SingletonPattern<LevelManager>.Instance.PlayerMain.transform);
+		transform.LookAt(LevelManager.Instance.PlayerMain.transform);
 		GetComponent<GunScript>().Shoot();
 	}
 
@@ -187,8 +187,8 @@ public class Patrol : MonoBehaviour
 		Destroy(GetComponent<GunScript>());
 		Anim.Play("Death");
 		GameObject.Find("DeathSound").GetComponent<AudioSource>().Play();
-		SingletonPattern<LevelManager>.Instance.Objectives--;
-		SingletonPattern<LevelManager>.Instance.OnLevelCheck();
+		LevelManager.Instance.Objectives--;
+		LevelManager.Instance.OnLevelCheck();
 		Debug.LogError("hideeee");
 
 		// The object stays for 5 seconds so the death animation can play. isDead stops FixedUpdate
